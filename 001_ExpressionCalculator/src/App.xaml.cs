@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ExpressionCalculator
+{
+    public partial class App : Application
+    {
+    }
+}
