@@ -427,7 +427,7 @@ namespace ExpressionCalculator
                     }
                 }
 
-                else if (lastSymbolType == SymbolType.unknown || lastSymbolType == SymbolType.operation || lastSymbolType == SymbolType.brackets)
+                else if (lastSymbolType == SymbolType.expression || lastSymbolType == SymbolType.operation || lastSymbolType == SymbolType.brackets)
                 {
                     if (returnSymbol.StringValue == "-")
                     {

@@ -208,19 +208,4 @@ namespace WpfApplication2
         { exprBox.CaretIndex = exprBox.GetLineLength(0); }
     }
 
-    /// <summary>
-    /// Storage for the state of arithmetic expression of calculator and its variables
-    /// </summary>
-    class CalculatorMemento
-    {
-        public string Expression { get; protected set; }
-        public ObservableCollection<VariableDefinition> VariableList { get; protected set; }
-
-        public CalculatorMemento(string exp, ObservableCollection<VariableDefinition> list)
-        {
-            Expression = exp;
-            VariableList = list;
-        }
-    }
-
 }
