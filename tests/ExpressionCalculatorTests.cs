@@ -40,6 +40,15 @@ namespace CalculatorTests
         }
 
         [Fact]
+        public void NegativeBaseRaisedToAPower()
+        {
+            Assert.Equal("4", Evaluate("(-2)^2"));
+            Assert.Equal("-8", Evaluate("(-2)^3"));
+            Assert.Equal("9", Evaluate(" ( -3 )^2"));
+            Assert.True(double.IsNaN(Number("(-8)^0.5")));
+        }
+
+        [Fact]
         public void FunctionsTakeDegrees()
         {
             Assert.Equal(0.5, Number("SIN(30)"), 9);

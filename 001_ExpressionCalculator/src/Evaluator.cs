@@ -319,11 +319,7 @@ namespace ExpressionCalculator
 
                     if (rSymbol.CanEvaluate && lSymbol.CanEvaluate)
                     {
-                        // When the base is negative, this branch leaves the left value as it was.
-                        if (lSymbol.FloatingValue >= 0)
-                        {
-                            lSymbol.Result = lSymbol.FloatingValue = Math.Pow(lSymbol.FloatingValue, rSymbol.FloatingValue);
-                        }
+                        lSymbol.Result = lSymbol.FloatingValue = Math.Pow(lSymbol.FloatingValue, rSymbol.FloatingValue);
                     }
                     else
                     {

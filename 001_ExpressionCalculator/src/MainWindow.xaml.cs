@@ -82,9 +82,9 @@ namespace ExpressionCalculator
         /// </summary>
         private void SaveMemento()
         {
-            // The current VariableList instance is handed over, so later edits to it can also
-            // change what this memento holds unless CalculatorMemento copies it.
-            _expressionMemory.Add(new CalculatorMemento(exprBox.Text, this.VariableList));
+            // A copy of the VariableList is stored, so a later DEFINE or CLEAR leaves this memento
+            // as it was; the VariableDefinition items themselves are shared.
+            _expressionMemory.Add(new CalculatorMemento(exprBox.Text, new ObservableCollection<VariableDefinition>(this.VariableList)));
         }
 
         /// <summary>
@@ -96,9 +96,9 @@ namespace ExpressionCalculator
             if(memento != null)
             {
                 this.exprBox.Text = memento.Expression;
-                // Swaps in the stored collection object rather than copying items into the
-                // existing one.
-                this.VariableList = memento.VariableList;
+                // Swaps in a copy of the stored collection, so editing the restored list leaves the
+                // stored memento as it was.
+                this.VariableList = new ObservableCollection<VariableDefinition>(memento.VariableList);
             }
         }
 
