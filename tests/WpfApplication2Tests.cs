@@ -40,6 +40,19 @@ namespace CalculatorTests
         }
 
         [Fact]
+        public void UnaryMinusAndBrackets()
+        {
+            Assert.Equal("1", Evaluate("(-2+3)"));
+            Assert.Equal("6", Evaluate("5-(-2+1)"));
+            Assert.Equal("-5", Evaluate("(-2*3+1)"));
+            Assert.Equal("-5", Evaluate("-(2+3)"));
+            Assert.Equal("-2", Evaluate("-(x)", new Dictionary<string, double> { { "x", 2 } }));
+            Assert.Equal("-7", Evaluate("-x-y", new Dictionary<string, double> { { "x", 5 }, { "y", 2 } }));
+            Assert.Equal("-5", Evaluate("(-(2+3))"));
+            Assert.Equal("-6", Evaluate("2*-3"));
+        }
+
+        [Fact]
         public void FunctionsTakeDegrees()
         {
             Assert.Equal(0.5, Number("SIN(30)"), 9);

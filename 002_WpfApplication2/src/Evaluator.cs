@@ -280,9 +280,15 @@ namespace WpfApplication2
             {
                 if (val.StringValue == "(") // this is a bracket resolve it, annd then continue
                 {
-                    // A '-' right after '(' negates the whole bracketed result. "(-2+3)" is read
-                    // as -(2+3) = -5, not 1.
+                    // A '-' right after '(' negates the whole bracketed result only when another
+                    // '(' follows it, as in "(-(2+3))"; otherwise it is stepped back and read as a
+                    // unary minus, so "(-2+3)" gives 1.
                     bool preIsMinus = PreviewNextifTrueMoveTrackerByOne("-");
+                    if (preIsMinus && !PreviewNext("("))
+                    {
+                        preIsMinus = false;
+                        this._currentPositionCnt--;
+                    }
                     val = Expression() as Symbol;
                     if (val == null || !NextIs(")"))
                     {
@@ -298,14 +304,24 @@ namespace WpfApplication2
                     }
                 }
 
-                else if ((symbol_type == SymbolType.expression || symbol_type == SymbolType.operation) &&
+                else if ((symbol_type == SymbolType.expression || symbol_type == SymbolType.operation || symbol_type == SymbolType.brackets) &&
                           val.StringValue == "-")
                 {
                     // next val or symbol
                     val = Next();
-                    // A '-' that follows an operator or the start of the input is unary. It
-                    // negates a number right away, and a variable or function just gets a "- "
-                    // prefix.
+                    // A '-' that follows an operator, a bracket or the start of the input is
+                    // unary. It negates a number or a bracketed expression right away, and a
+                    // variable or function just gets a "- " prefix.
+                    if (val.StringValue == "(")
+                    {
+                        this.ClearLastSymbol();
+                        val = Expression() as Symbol;
+                        if (val == null || !NextIs(")"))
+                        {
+                            throw new Exception("Expression needs to end with a parenthesis [ " + _originalExpression.Expression +
+                                                " ] Error at position " + this._currentPositionCnt);
+                        }
+                    }
                     if (val.CanEvaluate)
                         val.FloatingValue *= -1;
                     else
@@ -544,6 +560,15 @@ namespace WpfApplication2
                 }
             }
             return false;
+        }
+        /// <summary>
+        /// Previews the next character without moving the tracker.
+        /// </summary>
+        /// <param name="val">The val.</param>
+        /// <returns><c>true</c> if the next character is val; otherwise, <c>false</c>.</returns>
+        private bool PreviewNext(string val)
+        {
+            return _expression.Expression != null && _expression.Expression.Length > this._currentPositionCnt && this._expression.Expression[this._currentPositionCnt].ToString() == val;
         }
         /// <summary>
         /// Determines whether the character at the current position starts or continues a number.

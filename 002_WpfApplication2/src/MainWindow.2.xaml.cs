@@ -39,9 +39,10 @@ namespace WpfApplication2
                 VariableList.Clear();
             else if (!string.IsNullOrEmpty(title) && title.Contains("Delete"))
             {
-               // SelectedCells has one entry for each selected cell, so a row can appear more than
-               // once. A second Remove of the same item just returns false.
-               var list =  DG.SelectedCells;
+               // The selected cells are taken into a list first, since removing rows shifts the
+               // live SelectedCells. A row can appear more than once; a second Remove of the same
+               // item just returns false.
+               var list =  DG.SelectedCells.ToList();
                foreach (var item in list)
                {
                    VariableList.Remove(item.Item as VariableDefinition );
