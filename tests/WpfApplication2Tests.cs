@@ -64,6 +64,15 @@ namespace CalculatorTests
         }
 
         [Fact]
+        public void FunctionButtonNames()
+        {
+            Assert.Equal(30, Number("ASIN(0.5)"), 9);
+            Assert.Equal(60, Number("ACOS(0.5)"), 9);
+            Assert.Equal(45, Number("ATAN(1)"), 9);
+            Assert.Equal("4", Evaluate("SQRT(16)"));
+        }
+
+        [Fact]
         public void VariablesAreSubstitutedInTheSecondPass()
         {
             var x = new Dictionary<string, double> { { "x", 4 } };

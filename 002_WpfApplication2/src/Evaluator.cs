@@ -22,7 +22,7 @@ namespace WpfApplication2
         {
             // Function names are matched case-sensitively against the scanned word, so "sin(30)"
             // is read as a variable and only the upper-case names become functions.
-            _listOfFunctions.AddRange(new[] { "COS", "SIN", "TAN", "EXP", "LN", "LOG" });
+            _listOfFunctions.AddRange(new[] { "COS", "SIN", "TAN", "ASIN", "ACOS", "ATAN", "EXP", "LN", "LOG", "SQRT" });
             _listOfBinaryOperators.AddRange(new[] { "*", "/", "^", "%", "+", "-" });
             _listOfUnaryOperators.Add("!");
 
@@ -384,6 +384,16 @@ namespace WpfApplication2
                     case "tan":
                         val.FloatingValue = Math.Tan(Degree * val.FloatingValue);
                         break;
+                    case "asin":
+                        // The inverse functions answer in degrees, so ASIN(0.5) = 30.
+                        val.FloatingValue = Math.Asin(val.FloatingValue) / Degree;
+                        break;
+                    case "acos":
+                        val.FloatingValue = Math.Acos(val.FloatingValue) / Degree;
+                        break;
+                    case "atan":
+                        val.FloatingValue = Math.Atan(val.FloatingValue) / Degree;
+                        break;
                     case "exp":
                         val.FloatingValue = Math.Exp(val.FloatingValue);
                         break;
@@ -394,6 +404,9 @@ namespace WpfApplication2
                         break;
                     case "log":
                         val.FloatingValue = Math.Log10(val.FloatingValue);
+                        break;
+                    case "sqrt":
+                        val.FloatingValue = Math.Sqrt(val.FloatingValue);
                         break;
                 }
 
