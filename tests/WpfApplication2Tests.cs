@@ -73,6 +73,17 @@ namespace CalculatorTests
         }
 
         [Fact]
+        public void FunctionAfterAnOperatorOrAUnaryMinus()
+        {
+            Assert.Equal(1, Number("2*SIN(30)"), 9);
+            Assert.Equal(-0.5, Number("-SIN(30)"), 9);
+            Assert.Equal(8, Number("2^LN(EXP(3))"), 9);
+            Assert.Equal(0.5, Number("1-SIN(30)"), 9);
+            Assert.Equal(1, Number("2*SIN(x)", new Dictionary<string, double> { { "x", 30 } }), 9);
+            Assert.Equal("(2 * ( SIN( x )))", Evaluate("2*SIN(x)"));
+        }
+
+        [Fact]
         public void VariablesAreSubstitutedInTheSecondPass()
         {
             var x = new Dictionary<string, double> { { "x", 4 } };

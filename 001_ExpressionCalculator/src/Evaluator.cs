@@ -388,6 +388,11 @@ namespace ExpressionCalculator
                 return returnSymbol;
             }
 
+            if (returnSymbol != null && returnSymbol.SymbolType == SymbolType.function)
+            {
+                return FunctionEvaluator(returnSymbol.StringValue);
+            }
+
             if (returnSymbol != null)
             {
                 if (returnSymbol.StringValue == "(")
@@ -439,6 +444,12 @@ namespace ExpressionCalculator
                             {
                                 throw new Exception(exceptionMessage + _currentPositionCnt);
                             }
+                        }
+                        else if (returnSymbol.SymbolType == SymbolType.function)
+                        {
+                            ClearLastSymbol();
+
+                            returnSymbol = FunctionEvaluator(returnSymbol.StringValue);
                         }
 
                         if (returnSymbol.CanEvaluate)

@@ -276,6 +276,9 @@ namespace WpfApplication2
             if (val != null && val.CanEvaluate)
                 return val;
 
+            if (val != null && val.SymbolType == SymbolType.function)
+                return FunctionEvaluator(val.StringValue);
+
             if (val != null)
             {
                 if (val.StringValue == "(") // this is a bracket resolve it, annd then continue
@@ -310,8 +313,8 @@ namespace WpfApplication2
                     // next val or symbol
                     val = Next();
                     // A '-' that follows an operator, a bracket or the start of the input is
-                    // unary. It negates a number or a bracketed expression right away, and a
-                    // variable or function just gets a "- " prefix.
+                    // unary. It negates a number, a bracketed expression or a function's value
+                    // right away, and a variable just gets a "- " prefix.
                     if (val.StringValue == "(")
                     {
                         this.ClearLastSymbol();
@@ -321,6 +324,11 @@ namespace WpfApplication2
                             throw new Exception("Expression needs to end with a parenthesis [ " + _originalExpression.Expression +
                                                 " ] Error at position " + this._currentPositionCnt);
                         }
+                    }
+                    else if (val.SymbolType == SymbolType.function)
+                    {
+                        this.ClearLastSymbol();
+                        val = FunctionEvaluator(val.StringValue);
                     }
                     if (val.CanEvaluate)
                         val.FloatingValue *= -1;
