@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Xunit;
 
 namespace CalculatorTests
@@ -26,8 +27,26 @@ namespace CalculatorTests
             Assert.Equal(0.25, Number("2^-2"));
             Assert.Equal("20", Evaluate("(2+3)*4"));
             Assert.Equal("-1", Evaluate("-3+2"));
-            // '*', '/', '%', '^' and '!' share one level and apply left to right.
-            Assert.Equal("36", Evaluate("2*3^2"));
+            // '^' and '!' bind tighter than '*', and '^' groups from the right.
+            Assert.Equal("18", Evaluate("2*3^2"));
+            Assert.Equal("512", Evaluate("2^3^2"));
+            Assert.Equal("12", Evaluate("2*3!"));
+        }
+
+        [Fact]
+        public void DecimalPointUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("2.5", Evaluate("1.5+1"));
+                Assert.Equal("3", Evaluate("x*1.5", new Dictionary<string, double> { { "x", 2 } }));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -69,6 +88,8 @@ namespace CalculatorTests
                 Assert.Throws<Exception>(() => Evaluate("(2+3")).Message);
             Assert.StartsWith("An error occurred while procession the expression [ 2*+3 ]",
                 Assert.Throws<Exception>(() => Evaluate("2*+3")).Message);
+            Assert.StartsWith("An error occurred while procession the expression [ -$ ]",
+                Assert.Throws<Exception>(() => Evaluate("-$")).Message);
             Assert.StartsWith("Expression can not have a decimal point without an accompanying digits. Expression [ 1. ]",
                 Assert.Throws<Exception>(() => Evaluate("1.")).Message);
             Assert.StartsWith("An error occurred while procession the expression [  ]",

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using ExpressionCalculator;
 using Xunit;
@@ -27,6 +28,16 @@ namespace CalculatorTests
             Assert.Equal("-8", Evaluate("(-2)^3"));
             Assert.Equal("9", Evaluate(" ( -3 )^2"));
             Assert.True(double.IsNaN(Number("(-8)^0.5")));
+        }
+
+        [Fact]
+        public void OneEvaluatorResolvesAgainAfterASuccessOrAFailure()
+        {
+            var resolver = new Evaluator();
+            Assert.Equal("2", resolver.ResolveAsString(new Symbol { Expression = "1+1" }));
+            Assert.Equal("1", resolver.ResolveAsString(new Symbol { Expression = "-2+3" }));
+            Assert.Throws<Exception>(() => resolver.ResolveAsString(new Symbol { Expression = "2*+3" }));
+            Assert.Equal("1", resolver.ResolveAsString(new Symbol { Expression = "-2+3" }));
         }
 
         [Fact]

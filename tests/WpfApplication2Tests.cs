@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using WpfApplication2;
 using Xunit;
@@ -40,6 +41,16 @@ namespace CalculatorTests
             Assert.Equal(60, Number("ACOS(0.5)"), 9);
             Assert.Equal(45, Number("ATAN(1)"), 9);
             Assert.Equal("4", Evaluate("SQRT(16)"));
+        }
+
+        [Fact]
+        public void OneEvaluatorResolvesAgainAfterASuccessOrAFailure()
+        {
+            var evaluator = new Evaluator();
+            Assert.Equal("2", evaluator.ResolveAsString(new Symbol { Expression = "1+1" }));
+            Assert.Equal("1", evaluator.ResolveAsString(new Symbol { Expression = "-2+3" }));
+            Assert.Throws<Exception>(() => evaluator.ResolveAsString(new Symbol { Expression = "2*+3" }));
+            Assert.Equal(1, evaluator.Resolve(new Symbol { Expression = "-2+3" }));
         }
 
         [Fact]

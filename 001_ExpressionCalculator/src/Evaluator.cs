@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace ExpressionCalculator
@@ -87,6 +88,11 @@ namespace ExpressionCalculator
         {
             _currentPositionCnt = 0;
             _originalExpression = exp;
+            // Each call starts like a fresh parse, whatever an earlier call on this instance left:
+            // no lookahead, the start-of-input type, and no variable lookup in the first pass.
+            _lastSymbolType = SymbolType.expression;
+            _lastReadSymbol = null;
+            _processVariableExpression = false;
 
             // Parsing edits a clone, so the caller's expression text keeps its spaces and gets no
             // end marker. Error messages quote _originalExpression for that reason.
@@ -146,7 +152,7 @@ namespace ExpressionCalculator
 
             // The result is a number only when the whole expression reduced to a value. Otherwise
             // it is the symbolic text, for example "(x * 2)".
-            return returnSymbol.CanEvaluate ? returnSymbol.Result.ToString() : returnSymbol.StrResult;
+            return returnSymbol.CanEvaluate ? returnSymbol.Result.ToString(CultureInfo.InvariantCulture) : returnSymbol.StrResult;
         }
         #endregion
 
@@ -186,8 +192,8 @@ namespace ExpressionCalculator
                         // If either side is unknown, the pair is kept as text and the whole result
                         // stays symbolic from here on. Known parts are folded in as numbers, so
                         // "x+1+2" gives "((x + 1) + 2)".
-                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString() : lSymbol.StringValue) + " + " +
-                            (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString() : rSymbol.StringValue) + ")";
+                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : lSymbol.StringValue) + " + " +
+                            (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : rSymbol.StringValue) + ")";
 
                         lSymbol.CanEvaluate = false;
                     }
@@ -207,8 +213,8 @@ namespace ExpressionCalculator
                     }
                     else
                     {
-                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString() : lSymbol.StringValue) + " - " +
-                            (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString() : rSymbol.StringValue) + ")";
+                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : lSymbol.StringValue) + " - " +
+                            (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : rSymbol.StringValue) + ")";
 
                         lSymbol.CanEvaluate = false;
                     }
@@ -231,10 +237,12 @@ namespace ExpressionCalculator
         /// Term -> Factor '*' Term
         ///      -> Factor '!' Term
         /// </summary>
-        private Symbol Term()
+        /// <param name="powerOnly">if set to <c>true</c>, only '^' and '!' are applied, for the right operand of '*', '/', '%' and '^'.</param>
+        private Symbol Term(bool powerOnly = false)
         {
-            // All of '*', '/', '%', '^' and '!' are handled in this one loop, so they share a
-            // precedence level and apply left to right. For example, 2*3^2 gives (2*3)^2 = 36.
+            // '*', '/' and '%' apply left to right. Their right operand is read by Term(true), which
+            // applies only '^' and '!', so these bind tighter: 2*3^2 gives 18, 2*3! gives 12, and
+            // 2^3^2 gives 2^9 = 512.
             var lSymbol = Factor();
 
             if (lSymbol == null)
@@ -244,9 +252,9 @@ namespace ExpressionCalculator
 
             while (true)
             {
-                if (NextIs("*"))
+                if (!powerOnly && NextIs("*"))
                 {
-                    var rSymbol = Factor();
+                    var rSymbol = Term(true);
 
                     if (!ValidateBothFields(lSymbol, rSymbol))
                     {
@@ -259,15 +267,15 @@ namespace ExpressionCalculator
                     }
                     else
                     {
-                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString() : lSymbol.StringValue) + " * "
-                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString() : rSymbol.StringValue) + ")";
+                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : lSymbol.StringValue) + " * "
+                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : rSymbol.StringValue) + ")";
 
                         lSymbol.CanEvaluate = false;
                     }
                 }
-                else if (NextIs("/"))
+                else if (!powerOnly && NextIs("/"))
                 {
-                    var rSymbol = Factor();
+                    var rSymbol = Term(true);
 
                     if (!ValidateBothFields(lSymbol, rSymbol))
                     {
@@ -280,16 +288,16 @@ namespace ExpressionCalculator
                     }
                     else
                     {
-                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString() : lSymbol.StringValue) + " / "
-                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString() : rSymbol.StringValue) + ")";
+                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : lSymbol.StringValue) + " / "
+                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : rSymbol.StringValue) + ")";
 
                         lSymbol.CanEvaluate = false;
                     }
 
                 }
-                else if (NextIs("%"))
+                else if (!powerOnly && NextIs("%"))
                 {
-                    var rSymbol = Factor();
+                    var rSymbol = Term(true);
 
                     if (!ValidateBothFields(lSymbol, rSymbol))
                     {
@@ -302,15 +310,15 @@ namespace ExpressionCalculator
                     }
                     else
                     {
-                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString() : lSymbol.StringValue) + " % "
-                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString() : rSymbol.StringValue) + ")";
+                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : lSymbol.StringValue) + " % "
+                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : rSymbol.StringValue) + ")";
 
                         lSymbol.CanEvaluate = false;
                     }
                 }
                 else if (NextIs("^"))
                 {
-                    var rSymbol = Factor();
+                    var rSymbol = Term(true);
 
                     if (!ValidateBothFields(lSymbol, rSymbol))
                     {
@@ -323,8 +331,8 @@ namespace ExpressionCalculator
                     }
                     else
                     {
-                        lSymbol.StringValue = "( (" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString() : lSymbol.StringValue) + ")^ "
-                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString() : rSymbol.StringValue) + ")";
+                        lSymbol.StringValue = "( (" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : lSymbol.StringValue) + ")^ "
+                            + (rSymbol.CanEvaluate ? rSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : rSymbol.StringValue) + ")";
 
                         lSymbol.CanEvaluate = false;
                     }
@@ -346,7 +354,7 @@ namespace ExpressionCalculator
                         }
 
                         lSymbol.CanEvaluate = false;
-                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString() : lSymbol.StringValue) + ")! ";
+                        lSymbol.StringValue = "(" + (lSymbol.CanEvaluate ? lSymbol.FloatingValue.ToString(CultureInfo.InvariantCulture) : lSymbol.StringValue) + ")! ";
                     }
 
 
@@ -433,6 +441,11 @@ namespace ExpressionCalculator
                     if (returnSymbol.StringValue == "-")
                     {
                         returnSymbol = Next();
+
+                        if (returnSymbol == null)
+                        {
+                            ThrowGeneralException();
+                        }
 
                         if (returnSymbol.StringValue == "(")
                         {
@@ -626,8 +639,8 @@ namespace ExpressionCalculator
                     //starter number
                     var value = _expression.Expression[_currentPositionCnt].ToString();
                     _currentPositionCnt++;
-                    // Digits and dots are joined greedily, and double.Parse then uses the current
-                    // culture. A run such as "1.2.3" reaches Parse as a whole.
+                    // Digits and dots are joined greedily, and double.Parse then reads '.' as the
+                    // decimal point in every culture. A run such as "1.2.3" reaches Parse as a whole.
                     while (_currentPositionCnt < length && IsNumber())
                     {
                         value += _expression.Expression[_currentPositionCnt++];
@@ -636,7 +649,7 @@ namespace ExpressionCalculator
                     _lastReadSymbol = new Symbol
                     {
                         SymbolType = SymbolType.digit,
-                        FloatingValue = double.Parse(value),
+                        FloatingValue = double.Parse(value, CultureInfo.InvariantCulture),
                         CanEvaluate = true
                     };
 

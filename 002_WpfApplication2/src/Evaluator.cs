@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace WpfApplication2
 {
@@ -59,6 +60,11 @@ namespace WpfApplication2
         {
             _currentPositionCnt = 0;
             _originalExpression = exp;
+            // Each call starts like a fresh parse, whatever an earlier call on this instance left:
+            // no lookahead, the start-of-input type, and no variable lookup in the first pass.
+            _lastSymbolType = SymbolType.expression;
+            _lastReadSymbol = null;
+            _processVariableExpression = false;
             // The caller's expression is never changed. The clone is cast to Symbol, so any
             // IExpression that is not a Symbol throws an InvalidCastException here.
             _expression = exp.TypedClone();
@@ -82,6 +88,11 @@ namespace WpfApplication2
         {
             _currentPositionCnt = 0;
             _originalExpression = exp;
+            // Each call starts like a fresh parse, whatever an earlier call on this instance left:
+            // no lookahead, the start-of-input type, and no variable lookup in the first pass.
+            _lastSymbolType = SymbolType.expression;
+            _lastReadSymbol = null;
+            _processVariableExpression = false;
             _expression = exp.TypedClone();
             _expression.Expression = _expression.Expression.Replace(" ", "");
             _expression.Expression = _expression.Expression + '#';
@@ -106,13 +117,11 @@ namespace WpfApplication2
                 // variables swapped for their values. No '#' is added here, so the pass ends when
                 // the text runs out and Next returns null.
                 _expression.Expression = result.StrResult.Replace(" ", "");
-                // _processVariableExpression is never reset, so every later call on this instance
-                // also substitutes variables in Factor.
                 result = Expression();
             }
 
             // formating.
-            return result.CanEvaluate ? result.Result.ToString() : result.StrResult;
+            return result.CanEvaluate ? result.Result.ToString(CultureInfo.InvariantCulture) : result.StrResult;
         }
 
         /// <summary>
@@ -139,8 +148,8 @@ namespace WpfApplication2
                         val.Result = val.FloatingValue = val.FloatingValue + val2.FloatingValue;
                     else
                     {
-                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString() : val.StringValue) + " + " +
-                                          (val2.CanEvaluate ? val2.FloatingValue.ToString() : val2.StringValue) + ")";
+                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString(CultureInfo.InvariantCulture) : val.StringValue) + " + " +
+                                          (val2.CanEvaluate ? val2.FloatingValue.ToString(CultureInfo.InvariantCulture) : val2.StringValue) + ")";
                         val.CanEvaluate = false;
                     }
 
@@ -152,8 +161,8 @@ namespace WpfApplication2
                         val.Result = val.FloatingValue = val.FloatingValue - val2.FloatingValue;
                     else
                     {
-                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString() : val.StringValue) + " - " +
-                                          (val2.CanEvaluate ? val2.FloatingValue.ToString() : val2.StringValue) + ")";
+                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString(CultureInfo.InvariantCulture) : val.StringValue) + " - " +
+                                          (val2.CanEvaluate ? val2.FloatingValue.ToString(CultureInfo.InvariantCulture) : val2.StringValue) + ")";
                         val.CanEvaluate = false;
                     }
 
@@ -171,11 +180,12 @@ namespace WpfApplication2
         /// <summary>
         /// Terms this instance.
         /// </summary>
+        /// <param name="powerOnly">if set to <c>true</c>, only '^' and '!' are applied, for the right operand of '*', '/', '%' and '^'.</param>
         /// <returns>Symbol.</returns>
-        private Symbol Term()
+        private Symbol Term(bool powerOnly = false)
         {
-            // Multiplicative level. '^' and '!' sit at the same level as '*' and '/' and group
-            // left to right, so "2*3^2" gives 36, not 18.
+            // Multiplicative level. The right operand of '*', '/', '%' and '^' is read by
+            // Term(true), which applies only '^' and '!', so "2*3^2" gives 18 and "2^3^2" gives 512.
             Symbol val = Factor();
             if (val == null)
                 return null;
@@ -183,62 +193,61 @@ namespace WpfApplication2
             while (true)
             {
                 Symbol val2;
-                if (NextIs("*"))
+                if (!powerOnly && NextIs("*"))
                 {
-                    val2 = Factor();
+                    val2 = Term(true);
 
                     if (val2.CanEvaluate && val.CanEvaluate)
                         val.Result = val.FloatingValue = val.FloatingValue * val2.FloatingValue;
                     else
                     {
-                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString() : val.StringValue) +
+                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString(CultureInfo.InvariantCulture) : val.StringValue) +
                                           " * " +
-                                          (val2.CanEvaluate ? val2.FloatingValue.ToString() : val2.StringValue) + ")";
+                                          (val2.CanEvaluate ? val2.FloatingValue.ToString(CultureInfo.InvariantCulture) : val2.StringValue) + ")";
                         val.CanEvaluate = false;
                     }
                 }
-                else if (NextIs("/"))
+                else if (!powerOnly && NextIs("/"))
                 {
-                    val2 = Factor();
+                    val2 = Term(true);
                     if (val2.CanEvaluate && val.CanEvaluate)
                         val.Result = val.FloatingValue = val.FloatingValue / val2.FloatingValue;
                     else
                     {
-                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString() : val.StringValue) +
-                                            " / " + (val2.CanEvaluate ? val2.FloatingValue.ToString() : val2.StringValue) + ")";
+                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString(CultureInfo.InvariantCulture) : val.StringValue) +
+                                            " / " + (val2.CanEvaluate ? val2.FloatingValue.ToString(CultureInfo.InvariantCulture) : val2.StringValue) + ")";
                         val.CanEvaluate = false;
                     }
                 }
-                else if (NextIs("%"))
+                else if (!powerOnly && NextIs("%"))
                 {
-                    val2 = Factor();
+                    val2 = Term(true);
                     if (val2.CanEvaluate && val.CanEvaluate)
                         val.Result = val.FloatingValue = val.FloatingValue % val2.FloatingValue;
                     else
                     {
-                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString() : val.StringValue) +
-                                            " % " + (val2.CanEvaluate ? val2.FloatingValue.ToString() : val2.StringValue) + ")";
+                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString(CultureInfo.InvariantCulture) : val.StringValue) +
+                                            " % " + (val2.CanEvaluate ? val2.FloatingValue.ToString(CultureInfo.InvariantCulture) : val2.StringValue) + ")";
                         val.CanEvaluate = false;
                     }
                 }
                 else if (NextIs("^"))
                 {
-                    val2 = Factor();
+                    val2 = Term(true);
                     if (val2.CanEvaluate && val.CanEvaluate)
                         val.Result = val.FloatingValue = Math.Pow(val.FloatingValue, val2.FloatingValue);
                     else
                     {
                         // The base keeps its own parentheses so the text still shows which part is
                         // raised to the power.
-                        val.StringValue = "( (" + (val.CanEvaluate ? val.FloatingValue.ToString() : val.StringValue) + ")^ " +
-                                            (val2.CanEvaluate ? val2.FloatingValue.ToString() : val2.StringValue) + ")";
+                        val.StringValue = "( (" + (val.CanEvaluate ? val.FloatingValue.ToString(CultureInfo.InvariantCulture) : val.StringValue) + ")^ " +
+                                            (val2.CanEvaluate ? val2.FloatingValue.ToString(CultureInfo.InvariantCulture) : val2.StringValue) + ")";
                         val.CanEvaluate = false;
                     }
                 }
                 else if (NextIs("!"))
                 {
-                    // '!' is postfix and applies to everything folded so far in this term, so
-                    // "2*3!" gives 720.
+                    // '!' is postfix and applies to the factor before it, so "2*3!" gives 12.
                     if (val.CanEvaluate)
                         val.Result = val.FloatingValue = Factorial(val.FloatingValue);
                     else
@@ -246,7 +255,7 @@ namespace WpfApplication2
                         val.CanEvaluate = false;
                         // CanEvaluate is already false in this branch, so the ternary always takes
                         // StringValue.
-                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString() : val.StringValue) + ")! ";
+                        val.StringValue = "(" + (val.CanEvaluate ? val.FloatingValue.ToString(CultureInfo.InvariantCulture) : val.StringValue) + ")! ";
                     }
                 }
                 else if (_listOfFunctions.Contains(val.StringValue))
@@ -312,6 +321,9 @@ namespace WpfApplication2
                 {
                     // next val or symbol
                     val = Next();
+                    if (val == null)
+                        throw new Exception("An error occurred while procession the expression [ " + _originalExpression.Expression +
+                                            " ] At position " + _currentPositionCnt);
                     // A '-' that follows an operator, a bracket or the start of the input is
                     // unary. It negates a number, a bracketed expression or a function's value
                     // right away, and a variable just gets a "- " prefix.
@@ -480,9 +492,8 @@ namespace WpfApplication2
                     ++this._currentPositionCnt;
                     while (this._currentPositionCnt < length && this.IsNumber())
                         str += expression[this._currentPositionCnt++];
-                    // double.Parse follows the current culture. In a culture whose decimal
-                    // separator isn't '.', "1.5" may fail or be read differently.
-                    this._lastReadSymbol = new Symbol { SymbolType = SymbolType.digit, FloatingValue = double.Parse(str), CanEvaluate = true };
+                    // '.' is the decimal point in every culture, so "1.5" reads the same everywhere.
+                    this._lastReadSymbol = new Symbol { SymbolType = SymbolType.digit, FloatingValue = double.Parse(str, CultureInfo.InvariantCulture), CanEvaluate = true };
                     return this._lastReadSymbol;
                 }
                 if (this.IsString())
