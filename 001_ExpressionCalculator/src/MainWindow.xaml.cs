@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -175,9 +176,9 @@ namespace ExpressionCalculator
                     exprBox.Text = " ( " + exprBox.Text + " )^ ";
                     break;
                 case "PI":
-                    // Math.PI.ToString() uses the current culture, so the decimal separator
-                    // follows the user's locale.
-                    exprBox.Text = exprBox.Text + Math.PI.ToString();
+                    // Written with '.' as the decimal point, which the evaluator reads in every
+                    // culture.
+                    exprBox.Text = exprBox.Text + Math.PI.ToString(CultureInfo.InvariantCulture);
                     break;
                 case "DEFINE":
                     // Modal; the dialog edits the same VariableList instance that evaluation reads
@@ -210,7 +211,14 @@ namespace ExpressionCalculator
                     if (value[1] != '-')
                         value = "(-(" + value.Substring(1) + ")";
                     else// (-(238*67)) selected -> (238*67) // when +Minus operator applied
-                        value = value.Substring(2, (value.LastIndexOf(')') - 2));
+                    {
+                        // The ')' that closes the "(-" ends it; text after it stays, and without one
+                        // only the "(-" goes: (-(238*67)) + 50 -> (238*67) + 50
+                        int close = 2;
+                        for (int depth = 0; close < value.Length && (value[close] != ')' || depth > 0); close++)
+                            depth += value[close] == '(' ? 1 : value[close] == ')' ? -1 : 0;
+                        value = value.Substring(2, close - 2) + (close < value.Length ? value.Substring(close + 1) : string.Empty);
+                    }
 
                 }
                 else if (value[0] != '-') // 238*67-50 where 238*67 selected ->  (-(238*67))-50

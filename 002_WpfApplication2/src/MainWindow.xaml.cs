@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -126,9 +127,9 @@ namespace WpfApplication2
                 case "x^2": exprBox.Text = " ( " + exprBox.Text + " )^2"; break;
                 case "x^3": exprBox.Text = " ( " + exprBox.Text + " )^3"; break;
                 case "x^y": exprBox.Text = " ( " + exprBox.Text + " )^ "; break;
-                // Inserts the culture-formatted value, so the decimal separator follows the
-                // current culture.
-                case "PI": exprBox.Text += Math.PI.ToString(); break;
+                // Inserts the value with '.' as the decimal point, which the evaluator reads in
+                // every culture.
+                case "PI": exprBox.Text += Math.PI.ToString(CultureInfo.InvariantCulture); break;
                 case "DEFINE":
                     // The dialog edits the same list instance, so its changes apply without
                     // copying back.
@@ -142,17 +143,21 @@ namespace WpfApplication2
 
         private void PerformPlusMinusTransformation(string value, int start, int end)
         {
-            // Four cases: "(-x)..." drops the "(-" prefix and the last ")", "(x" becomes "(-(x)",
-            // "-x" becomes "x", anything else is wrapped as "(-(x))". A single character is always
-            // wrapped.
+            // Four cases: "(-x)..." drops the "(-" prefix and the ")" that closes it, "(x" becomes
+            // "(-(x)", "-x" becomes "x", anything else is wrapped as "(-(x))". A single character is
+            // always wrapped.
             if (!string.IsNullOrEmpty(value) && value.Length > 1)
             {
                 if (value[0] == '(')
                 {
-                    // For "(-5)" this gives "5"; without a ')' LastIndexOf returns -1 and
-                    // Substring throws.
+                    // For "(-5)+3" this gives "5+3"; without a closing ')' only the "(-" goes.
                     if (value[1] == '-')
-                        value = value.Substring(2, value.LastIndexOf(')') - 2);
+                    {
+                        int close = 2;
+                        for (int depth = 0; close < value.Length && (value[close] != ')' || depth > 0); close++)
+                            depth += value[close] == '(' ? 1 : value[close] == ')' ? -1 : 0;
+                        value = value.Substring(2, close - 2) + (close < value.Length ? value.Substring(close + 1) : string.Empty);
+                    }
                     else
                         value = "(-(" + value.Substring(1) + ")";
                 }
