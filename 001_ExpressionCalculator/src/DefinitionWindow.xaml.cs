@@ -39,9 +39,9 @@ namespace ExpressionCalculator
                 else if (!string.IsNullOrEmpty(text) && text.Contains("Delete"))
                 {
                     //get all selected rows
-                    var cell =  DG.SelectedCells.ToList();
+                    var selectedCells =  DG.SelectedCells.ToList();
 
-                    foreach (var dataGridCellInfo in cell)
+                    foreach (var dataGridCellInfo in selectedCells)
                     {
                         // Each selected cell yields its row item, so a row with several selected
                         // cells is removed more than once. Removing an item that is already gone,

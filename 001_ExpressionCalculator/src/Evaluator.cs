@@ -407,13 +407,13 @@ namespace ExpressionCalculator
                 {
                     //determine if the next value needs to be negated
 
-                    var flag = PreviewNextifTrueMoveTrackerByOne("-");
+                    var preIsMinus = PreviewNextifTrueMoveTrackerByOne("-");
 
                     if (!PreviewNext("("))
                     {
-                        if (flag)
+                        if (preIsMinus)
                         {
-                            flag = false;
+                            preIsMinus = false;
                             _currentPositionCnt--;
                         }
                     }
@@ -425,7 +425,7 @@ namespace ExpressionCalculator
                         throw new Exception(exceptionMessage + _currentPositionCnt);
                     }
 
-                    if (flag)
+                    if (preIsMinus)
                     {
                         // A leading minus flips a numeric result. For a symbolic result it is
                         // prefixed to the text, so "(-(x))" becomes "-(x)".

@@ -253,7 +253,7 @@ namespace ExpressionCalculator
             };
             // Tells the resolver whether any variables were supplied; true only when at least one
             // definition exists.
-            var valueToCompute = false;
+            var useVariables = false;
             try
             {
                 if (VariableList != null)
@@ -265,9 +265,9 @@ namespace ExpressionCalculator
                         resolver.VariableMapper.Add(item.Name, item.Value);
                     }
                     if (VariableList.Count > 0)
-                        valueToCompute = true;
+                        useVariables = true;
                 }
-                var result = resolver.ResolveAsString(expression, valueToCompute);
+                var result = resolver.ResolveAsString(expression, useVariables);
                 
                 exprBox.Text = result;
             }

@@ -279,7 +279,7 @@ namespace WpfApplication2
             // Factor reads one operand and then clears the lookahead, so the type of the symbol
             // before it is still there for telling a unary '-' from a binary one.
             Symbol val = Next();
-            SymbolType symbol_type = this._lastSymbolType;
+            SymbolType lastSymbolType = this._lastSymbolType;
             this.ClearLastSymbol();
 
             if (val != null && val.CanEvaluate)
@@ -316,7 +316,7 @@ namespace WpfApplication2
                     }
                 }
 
-                else if ((symbol_type == SymbolType.expression || symbol_type == SymbolType.operation || symbol_type == SymbolType.brackets) &&
+                else if ((lastSymbolType == SymbolType.expression || lastSymbolType == SymbolType.operation || lastSymbolType == SymbolType.brackets) &&
                           val.StringValue == "-")
                 {
                     // next val or symbol
