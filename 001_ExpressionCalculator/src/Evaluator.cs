@@ -543,14 +543,14 @@ namespace ExpressionCalculator
                 switch (value.ToLower())
                 {
                     case "sin":
-                        returnSymbol.FloatingValue = Math.Sin(((Math.PI / 180)) * returnSymbol.FloatingValue);
+                        returnSymbol.FloatingValue = Math.Sin((Math.PI / 180) * returnSymbol.FloatingValue);
 
                         break;
                     case "cos":
-                        returnSymbol.FloatingValue = Math.Cos(((Math.PI / 180)) * returnSymbol.FloatingValue);
+                        returnSymbol.FloatingValue = Math.Cos((Math.PI / 180) * returnSymbol.FloatingValue);
                         break;
                     case "tan":
-                        returnSymbol.FloatingValue = Math.Tan(((Math.PI / 180)) * returnSymbol.FloatingValue);
+                        returnSymbol.FloatingValue = Math.Tan((Math.PI / 180) * returnSymbol.FloatingValue);
                         break;
                     case "exp":
                         returnSymbol.FloatingValue = Math.Exp(returnSymbol.FloatingValue);
@@ -818,7 +818,7 @@ namespace ExpressionCalculator
         static bool ValidateBothFields(Symbol x, Symbol y)
         {
             // Neither operand may be an operator token. This rejects input such as "2*+3".
-            return x.SymbolType != SymbolType.operation && !(y.SymbolType == SymbolType.operation);
+            return x.SymbolType != SymbolType.operation && y.SymbolType != SymbolType.operation;
         }
 
 

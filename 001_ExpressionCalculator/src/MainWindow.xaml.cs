@@ -222,7 +222,7 @@ namespace ExpressionCalculator
 
                 }
                 else if (value[0] != '-') // 238*67-50 where 238*67 selected ->  (-(238*67))-50
-                    value = "(-(" + value.Substring(0) + "))";
+                    value = "(-(" + value + "))";
                 else// -(238-67) + 50 where non of the values are selected -> (238-67) + 50 
                     value = value.Substring(1);
 
@@ -234,7 +234,7 @@ namespace ExpressionCalculator
             }
             else// if only one character is selected - 5 where 5 selected -> (-(5))
             {
-                value = "(-("+(string.IsNullOrEmpty(value) ? string.Empty : value.Substring(0)) + "))";
+                value = "(-("+ value + "))";
                 var firstPart = exprBox.Text.Substring(0, start);
                 var lastPart = exprBox.Text.Substring(end);
                 exprBox.Text = firstPart + value + lastPart;

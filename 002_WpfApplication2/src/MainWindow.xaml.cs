@@ -172,7 +172,7 @@ namespace WpfApplication2
             }
             else
             {
-                value = "(-(" + (string.IsNullOrEmpty(value) ? string.Empty : value) + "))";
+                value = "(-(" + value + "))";
             }
 
             // start and end are offsets into exprBox.Text, so value must be a substring at that
