@@ -14,8 +14,8 @@ namespace WpfApplication2
         /// <param name="list">The list.</param>
         public CalculatorMemento(string expression, ObservableCollection<VariableDefinition> list)
         {
-            // The list is stored by reference, so later edits to the live collection also show up
-            // in this memento.
+            // The list is stored by reference; SaveMemento passes a copy, so later edits to the
+            // window's list do not show up in this memento.
             Expression = expression;
             VariableList = list;
         }
